@@ -133,7 +133,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 		FSpacer vertSpacer2 = new FSpacer(FSpacerType.Vertical);
 		vertSpacer2.spacing = Defines.GUI_SPACING;
 
-		if (mode == DialogGiftModes.Regular) {
+		if (mode == DialogGiftModes.Free_Gift) {
 			_labelTimeUntilNextGift = new FLabel("Font", " ");
 			_labelTimeUntilNextGift.color = Defines.TEXT_COLOR_NON_DIALOG;
 			_labelTimeUntilNextGift.alpha = 0;
@@ -202,7 +202,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 
 	private void AddCard(float x, int amount, DeckInfo deckInfo)
 	{
-		CardGift cardGift = new CardGift((_mode == DialogGiftModes.Regular ? CardGiftTypes.Money : CardGiftTypes.Deck), deckInfo, amount);
+		CardGift cardGift = new CardGift((_mode == DialogGiftModes.Free_Gift ? CardGiftTypes.Free_Gift : CardGiftTypes.New_Deck), deckInfo, amount);
 		cardGift.x = x;
 		cardGift.rotation = NMRandom.Range(-20, 20);
 		cardGift.Close(true);
@@ -327,7 +327,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 					_giftState = DialogGiftStates.Show_Gift;
 					_giftProgress = 0;
 
-					if (!_deckWasAlreadyUnlocked || _mode == DialogGiftModes.Regular) {
+					if (!_deckWasAlreadyUnlocked || _mode == DialogGiftModes.Free_Gift) {
 						SoundPlayer.instance.PlaySound("New_Deck");
 
 						HiLowMain.instance.DoConfettiBurst(_gifts[_giftPickedIdx].x, _gifts[_giftPickedIdx].y, 50);
@@ -383,7 +383,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 					_giftState = DialogGiftStates.Drop_Box;
 					_giftProgress = 0;
 
-					if (_mode == DialogGiftModes.Regular) {
+					if (_mode == DialogGiftModes.Free_Gift) {
 						Go.to(_header, 0.5f, new TweenConfig()
 							  .floatProp("alpha", 0));
 					}
@@ -414,7 +414,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 
 					LocalAchievements.instance.Check();
 					
-					if (_mode == DialogGiftModes.Regular && FreeGiftManager.instance.nrOfGiftsClaimed == 3 && !HiLow.Settings.instance.remindersOn) {
+					if (_mode == DialogGiftModes.Free_Gift && FreeGiftManager.instance.nrOfGiftsClaimed == 3 && !HiLow.Settings.instance.remindersOn) {
 						AskToEnableReminders();
 					}
 				}
@@ -435,7 +435,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 		if (_sharing) {
 			SocialManager.instance.Update(HiLowMain.time);
 			
-			if (SocialManager.instance.state == SocialManagerState.Idle) {
+			if (SocialManager.instance.state == SocialManagerStates.Idle) {
 				Go.to(_labelTapToContinue, 0.3f, new TweenConfig()
 				      .floatProp("scale", 1));
 				_sharing = false;

@@ -239,7 +239,7 @@ public class DialogStats : Dialog {
 		if(_sharing){
 			SocialManager.instance.Update(HiLowMain.time);
 			
-			if(SocialManager.instance.state == SocialManagerState.NONE){
+			if(SocialManager.instance.state == SocialManagerStates.Idle){
 				_sharing = false;
 				Go.to(_buttonInfo, 0.2f, new TweenConfig().floatProp("alpha", 1));
 				Go.to(_buttonClose, 0.2f, new TweenConfig().floatProp("alpha", 1));

@@ -133,7 +133,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
             extraButton = MenuExtraButtons.WatchVideo;
         }
 		
-		if (FreeGiftManager.instance.state == FreeGiftStates.Gift_Available && Stats.instance.scoreRecord > 0) {
+		if (FreeGiftManager.instance.state == FreeGiftStates.ReadyForOpening && Stats.instance.scoreRecord > 0) {
 			if (extraButton == MenuExtraButtons.WatchVideo) {
 				if (!FreeGiftManager.instance.currentGiftHasBeenOffered) {
 					extraButton = MenuExtraButtons.FreeGift;
@@ -546,7 +546,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 				break;
 			} case GamePageStates.Sharing: {
 				SocialManager.instance.Update(HiLowMain.time);
-				if (SocialManager.instance.state == SocialManagerStates.Done) {
+				if (SocialManager.instance.state == SocialManagerStates.Idle) {
 					_stateMachine.HandleEvent(GamePageEvents.Done);
 				}
 				break;

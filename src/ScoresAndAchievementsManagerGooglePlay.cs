@@ -198,7 +198,7 @@ public class ScoresAndAchievementsManagerGooglePlay : ScoresAndAchievementsManag
 		_localScores.Clear();
 		_friendScores.Clear();
 		
-		PlayGamesPlatform.Instance.LoadScores("LEADERBOARD_ID_SCORES", LeaderboardStart.PlayerCentered, 25, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (data) => 
+		PlayGamesPlatform.Instance.LoadScores(GetLeaderboardId(Leaderboards.Best_Score), LeaderboardStart.PlayerCentered, 25, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (data) => 
 			{
 				if (data != null)
 				{
