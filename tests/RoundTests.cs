@@ -1,0 +1,32 @@
+using System.Linq;
+using Xunit;
+
+public class RoundTests {
+	private static int Score(Screen screen) {
+		return int.Parse(screen.Shown("FLabelShadow").First(n => n.x < 0).children[1].text.Replace(",", ""));
+	}
+
+	[Fact]
+	public void MatchingCardsScoreAndTheOtherCardEndsTheRound() {
+		using (GameProcess game = new GameProcess()) {
+			game.Send("wait 2");
+			game.Tap(game.Dump().Label("Play"));
+			game.Send("wait 1.5");
+			Assert.True(game.Dump().Cards().Count >= 8);
+
+			CardPlayer.Match(game, 6);
+			game.Send("wait 1");
+			Screen screen = game.Dump();
+			Assert.True(Score(screen) >= 6);
+			Assert.Null(screen.Label("Play"));
+
+			int score = Score(screen);
+			CardPlayer.Miss(game);
+			game.Send("wait 8");
+			screen = game.Dump();
+			Assert.True(game.Logged("sound Error"));
+			Assert.NotNull(screen.Label("Play"));
+			Assert.Equal(score.ToString(), screen.Label("Score").parent.children[1].text);
+		}
+	}
+}
