@@ -24,15 +24,18 @@ public static class CardPlayer {
 	}
 
 	// Taps the card one higher or one lower than the match card (the face-down one when no face-up
-	// card fits), count times, quickly enough to build a combo.
-	public static void Match(GameProcess game, int count) {
+	// card fits), count times, quickly enough to build a combo. Gives the texts shown meanwhile.
+	public static HashSet<string> Match(GameProcess game, int count) {
+		HashSet<string> texts = new HashSet<string>();
 		for (int i = 0; i < count; i++) {
 			Screen screen = game.Dump();
+			texts.UnionWith(screen.nodes.Where(n => n.shown && n.text != null).Select(n => n.text));
 			string match = MatchCard(screen).value;
 			List<Screen.Card> row = NextRow(screen);
 			Screen.Card card = row.FirstOrDefault(c => c.value != null && AreNeighbours(match, c.value)) ?? row.First(c => c.value == null);
 			game.Send(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", card.x, card.y), "wait 0.45");
 		}
+		return texts;
 	}
 
 	// Taps a face-up card of the next row that is not a neighbour of the match card.

@@ -17,7 +17,7 @@ public class RoundTests {
 			CardPlayer.Match(game, 6);
 			game.Send("wait 1");
 			Screen screen = game.Dump();
-			Assert.True(Score(screen) >= 6);
+			Assert.True(Score(screen) >= 6, string.Join("\n", game.log));
 			Assert.Null(screen.Label("Play"));
 
 			int score = Score(screen);

@@ -1,6 +1,7 @@
 // Stand-in for the Prime31 Twitter plug-in (TwitterCombo, TwitterManager): a plain replacement so
 // the game runs outside the device; nothing is sent. The login dialog signs the local account in,
-// a post is printed with its text and image path, and each answer comes on a later frame.
+// a post is printed with its text and image path, and each answer comes on a later frame: a post
+// fails when its image file is gone by the time it is sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,10 +43,15 @@ namespace Prime31
 
 		public static void postStatusUpdate(string status, string pathToImage) {
 			Console.WriteLine("tweet: " + status + " [image: " + pathToImage + "]");
+			TwitterManager.AnswerLater(SendWithImage, pathToImage);
+		}
+
+		// The image is read when the post is sent, on a later frame.
+		private static void SendWithImage(string pathToImage) {
 			if (File.Exists(pathToImage)) {
-				TwitterManager.AnswerLater(TwitterManager.RequestDidFinish, status);
+				TwitterManager.RequestDidFinish(pathToImage);
 			} else {
-				TwitterManager.AnswerLater(TwitterManager.RequestDidFail, "image file not found: " + pathToImage);
+				TwitterManager.RequestDidFail("image file not found: " + pathToImage);
 			}
 		}
 	}
