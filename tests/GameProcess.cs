@@ -95,9 +95,11 @@ public sealed class GameProcess : IDisposable {
 		_process.WaitForExit();
 	}
 
-	public JObject Saved(string key) {
+	// A saved value once the commands sent so far have run.
+	public JToken Saved(string key) {
+		Dump();
 		JObject prefs = JObject.Parse(File.ReadAllText(Path.Combine(dataPath, "PlayerPrefs.json")));
-		return JObject.Parse((string)prefs[key]);
+		return JToken.Parse((string)prefs[key]);
 	}
 
 	private string Next() {

@@ -10,7 +10,7 @@ public class ResultTests {
 			int first = Rounds.Play(game, 3);
 			Screen screen = game.Dump();
 
-			JObject stats = game.Saved("Stats");
+			JToken stats = game.Saved("Stats");
 			Assert.Equal(1, (int)stats["gamesPlayed"]);
 			Assert.Equal(first, (int)stats["scoreRecord"]);
 			Assert.Equal(first, (int)stats["recentScores"][0]);
