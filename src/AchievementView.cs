@@ -1,8 +1,8 @@
 using UnityEngine;
 
 public class AchievementView : FContainer {
-	private const float _textScale = 0.7f;
-	private const float _barHeight = 6.0f;
+	private const float _textScale = 1.0f;
+	private const float _barHeight = 12.0f;
 
 	public AchievementView(LocalAchievement achievement, float lineWidth, bool hidden) {
 		float percentage = achievement.CalcPercentage();
