@@ -83,6 +83,7 @@ public class DialogSettings : Dialog
 		_buttonFacebookJalneRen.UpdateWidth(spacer2.width);
 		maxWidth = Mathf.Max(maxWidth, _buttonFacebookJalneRen.sprite.width);
 		_buttonFacebookJalneRen.content = spacer2;
+		vertSpacer3.AddChild(_buttonFacebookJalneRen);
 
 		_buttonCredits = Effects.CreateBigButton("Button_Red", TextManager.GetInstance().GetText("CREDITS"));
 		vertSpacer3.AddChild(_buttonCredits);
