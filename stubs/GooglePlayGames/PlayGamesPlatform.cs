@@ -1,8 +1,8 @@
 // Stand-in for the Google Play Games plug-in (PlayGamesPlatform, a Unity social platform): a plain
 // replacement so the game runs outside the device; no server is reached. The local player signs in
 // after about half a second of frames, unless HILOW_NO_PLAY_ACCOUNT=1 says the device has no
-// account; the best reported score per leaderboard and the achievement progress are kept in
-// PlayerPrefs, and the leaderboard and achievements screens are printed.
+// account; the best reported score per leaderboard and the achievement progress are kept while the
+// program runs, and the leaderboard and achievements screens are printed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,9 +14,6 @@ namespace GooglePlayGames
 {
 	public class PlayGamesPlatform : ISocialPlatform
 	{
-		private const string KEY_SCORES = "PlayGames.scores";
-		private const string KEY_ACHIEVEMENTS = "PlayGames.achievements";
-
 		public static bool DebugLogEnabled;
 
 		private static PlayGamesPlatform _instance;
@@ -34,6 +31,8 @@ namespace GooglePlayGames
 		}
 
 		private PlayGamesLocalUser _localUser;
+		private Dictionary<string, long> _scores = new Dictionary<string, long>();
+		private Dictionary<string, double> _achievements = new Dictionary<string, double>();
 
 		private PlayGamesPlatform() {
 			_localUser = new GameObject("PlayGamesLocalUser").AddComponent<PlayGamesLocalUser>();
@@ -43,26 +42,18 @@ namespace GooglePlayGames
 
 		public void ReportProgress(string achievementId, double progress, Action<bool> callback) {
 			Log("report progress " + achievementId + ": " + progress);
-			if (_localUser.authenticated) {
-				Dictionary<string, double> achievements = Load(KEY_ACHIEVEMENTS);
-				double old;
-				if (!achievements.TryGetValue(achievementId, out old) || progress > old) {
-					achievements[achievementId] = progress;
-					Save(KEY_ACHIEVEMENTS, achievements);
-				}
+			double old;
+			if (_localUser.authenticated && (!_achievements.TryGetValue(achievementId, out old) || progress > old)) {
+				_achievements[achievementId] = progress;
 			}
 			callback(_localUser.authenticated);
 		}
 
 		public void ReportScore(long score, string board, Action<bool> callback) {
 			Log("report score " + score + " to " + board);
-			if (_localUser.authenticated) {
-				Dictionary<string, double> scores = Load(KEY_SCORES);
-				double old;
-				if (!scores.TryGetValue(board, out old) || score > old) {
-					scores[board] = score;
-					Save(KEY_SCORES, scores);
-				}
+			long old;
+			if (_localUser.authenticated && (!_scores.TryGetValue(board, out old) || score > old)) {
+				_scores[board] = score;
 			}
 			callback(_localUser.authenticated);
 		}
@@ -102,36 +93,18 @@ namespace GooglePlayGames
 				Console.WriteLine("achievements: not signed in to Google Play");
 				return;
 			}
-			Dictionary<string, double> achievements = Load(KEY_ACHIEVEMENTS);
-			Console.WriteLine("achievements:" + (achievements.Count == 0 ? " none reported yet" : ""));
-			foreach (KeyValuePair<string, double> achievement in achievements) {
+			Console.WriteLine("achievements:" + (_achievements.Count == 0 ? " none reported yet" : ""));
+			foreach (KeyValuePair<string, double> achievement in _achievements) {
 				Console.WriteLine("  " + achievement.Key + "  " + achievement.Value.ToString("0.#", CultureInfo.InvariantCulture) + "%");
 			}
 		}
 
 		private PlayGamesScore GetPlayerScore(string leaderboardId) {
-			double best;
-			if (!Load(KEY_SCORES).TryGetValue(leaderboardId, out best)) {
+			long best;
+			if (!_scores.TryGetValue(leaderboardId, out best)) {
 				return null;
 			}
-			return new PlayGamesScore(_localUser.id, 1, (long)best);
-		}
-
-		private static Dictionary<string, double> Load(string key) {
-			Dictionary<string, double> values = new Dictionary<string, double>();
-			foreach (string entry in PlayerPrefs.GetString(key, "").Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) {
-				string[] parts = entry.Split('=');
-				values[parts[0]] = double.Parse(parts[1], CultureInfo.InvariantCulture);
-			}
-			return values;
-		}
-
-		private static void Save(string key, Dictionary<string, double> values) {
-			List<string> entries = new List<string>();
-			foreach (KeyValuePair<string, double> value in values) {
-				entries.Add(value.Key + "=" + value.Value.ToString("R", CultureInfo.InvariantCulture));
-			}
-			PlayerPrefs.SetString(key, string.Join(";", entries.ToArray()));
+			return new PlayGamesScore(_localUser.id, 1, best);
 		}
 
 		internal static void Log(string text) {
