@@ -30,19 +30,24 @@ public static class CardPlayer {
 		for (int i = 0; i < count; i++) {
 			Screen screen = game.Dump();
 			texts.UnionWith(screen.nodes.Where(n => n.shown && n.text != null).Select(n => n.text));
-			string match = MatchCard(screen).value;
-			List<Screen.Card> row = NextRow(screen);
-			Screen.Card card = row.FirstOrDefault(c => c.value != null && AreNeighbours(match, c.value)) ?? row.First(c => c.value == null);
+			Screen.Card card = Neighbour(screen, NextRow(screen));
 			game.Send(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", card.x, card.y), "wait 0.45");
 		}
 		return texts;
 	}
 
-	// Taps a face-up card of the next row that is not a neighbour of the match card.
+	// The one card of the row that fits: the face-up neighbour, else the face-down card.
+	private static Screen.Card Neighbour(Screen screen, List<Screen.Card> row) {
+		string match = MatchCard(screen).value;
+		return row.FirstOrDefault(c => c.value != null && AreNeighbours(match, c.value)) ?? row.First(c => c.value == null);
+	}
+
+	// Taps a card of the next row that does not fit.
 	public static void Miss(GameProcess game) {
 		Screen screen = game.Dump();
-		string match = MatchCard(screen).value;
-		Screen.Card card = NextRow(screen).First(c => c.value != null && !AreNeighbours(match, c.value));
+		List<Screen.Card> row = NextRow(screen);
+		Screen.Card neighbour = Neighbour(screen, row);
+		Screen.Card card = row.First(c => c != neighbour);
 		game.Send(string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0} {1}", card.x, card.y));
 	}
 }

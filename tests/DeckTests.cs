@@ -35,7 +35,8 @@ public class DeckTests {
 			Assert.DoesNotContain(screen.Shown("CardGift"), card => card.y < 400);
 			Assert.NotNull(screen.Label(deck == "Default" ? "Unlocked 1/31" : "Unlocked 2/31"));
 
-			game.Tap(screen.Label("Unlock deck"));
+			game.Send("down 220 300", "down 220 -300", "up", "wait 1");
+			game.Tap(game.Dump().Label("Unlock deck"));
 			game.Send("wait 1");
 			screen = game.Dump();
 			Assert.NotNull(screen.Label("Not enough chips"));

@@ -16,7 +16,7 @@ public class ServiceTests {
 	}
 
 	[Fact]
-	public void TheFacebookAndRateOffersOpenTheirPages() {
+	public void TheFacebookRateAndUnlockOffersOpenWhatTheyOffer() {
 		string data = Rounds.Installed();
 		Rounds.Seed(data, "FreeGift", gift => gift["nextGiftTime"]["y"] = 2100);
 		foreach (string offer in new string[] { "facebookButtonNeeded", "rateButtonNeeded" }) {
@@ -32,6 +32,20 @@ public class ServiceTests {
 				Assert.Equal(offer == "rateButtonNeeded" ? "open url: http://links.example/HiLow" : "open url: http://links.example/HiLow/facebook", game.log.Last());
 				game.Quit();
 			}
+		}
+
+		Rounds.Seed(data, "Stats", stats => {
+			stats["gamesPlayed"] = 17;
+			stats["chipBalance"] = 150;
+		});
+		using (GameProcess game = new GameProcess(data)) {
+			game.Send("wait 2");
+			Rounds.Play(game, 0);
+			game.Tap(game.Dump().Label("Unlock deck"));
+			game.Send("wait 1");
+			Screen screen = game.Dump();
+			Assert.Equal(3, screen.Shown("CardGift").Count());
+			Assert.NotNull(screen.Label("-" + Defines.CHIPS_PER_DECK));
 		}
 	}
 
