@@ -102,9 +102,9 @@ public class Tween {
 		_started = true;
 	}
 
-	private void SetValues(float progress) {
+	private void SetValues(float progress, bool done) {
 		foreach (Channel channel in _channels) {
-			float value = progress >= 1.0f ? channel.end : channel.start + (channel.end - channel.start) * progress;
+			float value = done ? channel.end : channel.start + (channel.end - channel.start) * progress;
 			if (channel.property != null) {
 				channel.property.SetValue(_target, value);
 			} else {
@@ -125,11 +125,11 @@ public class Tween {
 
 		float t = _duration > 0.0f ? Mathf.Clamp01((_elapsed - _config.delay) / _duration) : 1.0f;
 		if (t < 1.0f) {
-			SetValues(Ease(_config.easeType, t));
+			SetValues(Ease(_config.easeType, t), false);
 			return false;
 		}
 
-		SetValues(1.0f);
+		SetValues(1.0f, true);
 		if (_config.removeWhenDone && _target is FNode) {
 			(_target as FNode).RemoveFromContainer();
 		}
