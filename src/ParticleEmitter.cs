@@ -14,7 +14,7 @@ using UnityEngine;
 public class ParticleEmitter {
 	public ParticleTypes emitterType;
 	public EmitterSpawnTypes spawnType;
-	public FShader shader;
+	public FShader shader = FShader.Normal;
 
 	public float duration;
 	public int maxParticles;
@@ -109,65 +109,10 @@ public class ParticleEmitter {
 		public float finishRotation;
 	}
 
-	public void Reset(string element, FContainer layer) {
+	public ParticleEmitter(string element, FContainer layer) {
 		_element = element;
 		_layer = layer;
 		_active = true;
-
-		emitterType = ParticleTypes.Gravity;
-		spawnType = EmitterSpawnTypes.Point;
-		shader = FShader.Normal;
-		duration = -1.0f;
-		maxParticles = 0;
-		emissionRate = 0.0f;
-		emitCounter = 0.0f;
-		elapsedTime = 0.0f;
-		particleCount = 0;
-		particleLifespan = 1.0f;
-		particleLifespanVariance = 0.0f;
-		sourcePosition = Vector2.zero;
-		sourcePositionVariance = Vector2.zero;
-		angle = 0.0f;
-		angleVariance = 0.0f;
-		speed = 0.0f;
-		speedVariance = 0.0f;
-		moveEaseMethod = EaseMethods.easeMethodLinear;
-		gravity = Vector2.zero;
-		radialAcceleration = 0.0f;
-		radialAccelVariance = 0.0f;
-		tangentialAcceleration = 0.0f;
-		tangentialAccelVariance = 0.0f;
-		maxRadius = 0.0f;
-		maxRadiusVariance = 0.0f;
-		minRadius = 0.0f;
-		rotatePerSecond = 0.0f;
-		rotatePerSecondVariance = 0.0f;
-		startParticleSize = 1.0f;
-		startParticleSizeVariance = 0.0f;
-		finishParticleSize = 1.0f;
-		finishParticleSizeVariance = 0.0f;
-		particleSizeEaseMethod = EaseMethods.easeMethodLinear;
-		colorTypes = ColorTypes.StartEnd;
-		startColor = Color.white;
-		startColorVariance = Color.clear;
-		finishColor = Color.white;
-		finishColorVariance = Color.clear;
-		colorEaseMethod = EaseMethods.easeMethodLinear;
-		fadeParticlesIn = false;
-		hslProgress = 0.0f;
-		hslProgressVariance = 0.0f;
-		hslSpeed = 0.0f;
-		hslSpeedVariance = 0.0f;
-		saturation = 1.0f;
-		saturationVariance = 0.0f;
-		lumination = 0.5f;
-		luminationVariance = 0.0f;
-		rotationType = RotationTypes.StartEnd;
-		rotationStart = 0.0f;
-		rotationStartVariance = 0.0f;
-		rotationEnd = 0.0f;
-		rotationEndVariance = 0.0f;
-		rotationEaseMethod = EaseMethods.easeMethodLinear;
 	}
 
 	// Returns how many particles it has alive afterwards; it spawns no more than particlesAllowed.
@@ -216,9 +161,6 @@ public class ParticleEmitter {
 		if (_freeParticles.Count > 0) {
 			particle = _freeParticles[_freeParticles.Count - 1];
 			_freeParticles.RemoveAt(_freeParticles.Count - 1);
-			if (particle.sprite.element.name != _element) {
-				particle.sprite.SetElementByName(_element);
-			}
 		} else {
 			particle = new Particle();
 			particle.sprite = new FSprite(_element);

@@ -13,15 +13,15 @@ public class ParticleSystems {
 		_maxParticles = maxParticles;
 
 		for (int i = 0; i < maxEmitters; i++) {
-			_emitters.Add(new ParticleEmitter());
+			_emitters.Add(null);
 		}
 	}
 
 	public ParticleEmitter AddParticleEmitter(string element, FContainer layer) {
-		foreach (ParticleEmitter emitter in _emitters) {
-			if (!emitter.active) {
-				emitter.Reset(element, layer);
-				return emitter;
+		for (int i = 0; i < _emitters.Count; i++) {
+			if (_emitters[i] == null || !_emitters[i].active) {
+				_emitters[i] = new ParticleEmitter(element, layer);
+				return _emitters[i];
 			}
 		}
 		return null;
@@ -31,13 +31,13 @@ public class ParticleSystems {
 		int particlesAlive = 0;
 
 		foreach (ParticleEmitter emitter in _emitters) {
-			if (emitter.active) {
+			if (emitter != null && emitter.active) {
 				particlesAlive += emitter.particleCount;
 			}
 		}
 
 		foreach (ParticleEmitter emitter in _emitters) {
-			if (emitter.active) {
+			if (emitter != null && emitter.active) {
 				int before = emitter.particleCount;
 				particlesAlive += emitter.Update(time, offsetX, offsetY, _maxParticles - particlesAlive) - before;
 			}
