@@ -1,7 +1,7 @@
 /*
  * A label drawn over a dark copy of itself: two labels with the same text and anchors in one
  * container, the copy in black at shadowAlpha and moved by shadowOffsetX and shadowOffsetY. color and
- * textColor are both the front label's colour; textRect is the front label's.
+ * textColor are both the front label's colour.
  */
 using UnityEngine;
 
@@ -66,11 +66,6 @@ public class FLabelShadow : FContainer {
 			_label.anchorY = value;
 			_shadow.anchorY = value;
 		}
-	}
-
-	public Rect textRect
-	{
-		get { return _label.textRect; }
 	}
 
 	public float shadowOffsetX

@@ -20,16 +20,6 @@ public class FContainer : FNode {
 		AttachChild(node);
 	}
 
-	public void AddChildAtIndex(FNode node, int index) {
-		if (node._container == this) {
-			MoveChild(node, index);
-			return;
-		}
-		node.RemoveFromContainer();
-		_childNodes.Insert(Mathf.Clamp(index, 0, _childNodes.Count), node);
-		AttachChild(node);
-	}
-
 	private void AttachChild(FNode node) {
 		node._container = this;
 		FNode.HierarchyChanged();

@@ -1,6 +1,6 @@
 // Stand-in for the UniRate rating-prompt plug-in: a plain replacement so the game runs outside the
 // device. It counts the events the game logs and, while prompting is allowed, prints the prompt
-// once they reach its threshold; the user's "no thanks" (Decline) is kept in PlayerPrefs.
+// once they reach its threshold. The printed prompt takes no answer, so the user never declines.
 using System;
 using UnityEngine;
 
@@ -8,7 +8,6 @@ public class UniRate
 {
 	private const int EVENTS_UNTIL_PROMPT = 10;
 	private const string KEY_EVENTS = "UniRate.events";
-	private const string KEY_DECLINED = "UniRate.declined";
 
 	private static UniRate _instance;
 	public static UniRate instance {
@@ -22,7 +21,7 @@ public class UniRate
 
 	public UniRateMarketType marketType;
 
-	public bool userDeclined { get { return PlayerPrefs.GetInt(KEY_DECLINED, 0) == 1; } }
+	public bool userDeclined;
 
 	public void LogEvent(bool canPrompt) {
 		int events = PlayerPrefs.GetInt(KEY_EVENTS, 0) + 1;
@@ -31,10 +30,5 @@ public class UniRate
 			events = 0;
 		}
 		PlayerPrefs.SetInt(KEY_EVENTS, events);
-	}
-
-	// The user's answer "no thanks" to the prompt.
-	public void Decline() {
-		PlayerPrefs.SetInt(KEY_DECLINED, 1);
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		public GameObject gameObject { get; internal set; }
 	}
 
 	public class Behaviour : Component
@@ -42,7 +41,6 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component, new() {
 			T component = new T();
 			component.name = name;
-			component.gameObject = this;
 			MonoBehaviour behaviour = component as MonoBehaviour;
 			if (behaviour != null) {
 				Engine.Add(behaviour);

@@ -39,14 +39,6 @@ namespace UnityEngine
 			get { return (Touch[])_touches.Clone(); }
 		}
 
-		public static int touchCount {
-			get { return _touches.Length; }
-		}
-
-		public static Touch GetTouch(int index) {
-			return _touches[index];
-		}
-
 		public static bool GetKeyUp(KeyCode key) {
 			return Array.IndexOf(_keysUp, key) >= 0;
 		}
