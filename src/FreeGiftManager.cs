@@ -43,10 +43,7 @@ public class FreeGiftManager {
 		SavedData savedData = SavedData.Load(_key);
 		if(savedData != null) {
 			try {
-				JsonFx.Json.JsonReaderSettings settings = new JsonFx.Json.JsonReaderSettings();
-				settings.AddTypeConverter(new DateTimeConverter());
-				JsonFx.Json.JsonReader reader = new JsonFx.Json.JsonReader(savedData.decryptedData, settings);
-				_instance = reader.Deserialize<FreeGiftManager>();
+				_instance = JsonFx.Json.JsonReader.Deserialize<FreeGiftManager>(savedData.decryptedData);
 			} catch(Exception) {
 				_instance = new FreeGiftManager();
 			}
@@ -57,12 +54,7 @@ public class FreeGiftManager {
 	
 	// save
 	public void Save() {
-		System.Text.StringBuilder sb = new System.Text.StringBuilder();
-		JsonFx.Json.JsonWriterSettings settings = new JsonFx.Json.JsonWriterSettings();
-		settings.AddTypeConverter(new DateTimeConverter());
-		JsonFx.Json.JsonWriter writer = new JsonFx.Json.JsonWriter(sb, settings);
-		writer.Write(_instance);
-		SavedData.Save(sb.ToString(), _key);
+		SavedData.Save(_instance, _key);
 	}
 	
 	// reset

@@ -18,7 +18,7 @@ public class ServiceTests {
 	[Fact]
 	public void TheFacebookRateAndUnlockOffersOpenWhatTheyOffer() {
 		string data = Rounds.Installed();
-		Rounds.Seed(data, "FreeGift", gift => gift["nextGiftTime"]["y"] = 2100);
+		Rounds.Seed(data, "FreeGift", gift => gift["nextGiftTime"] = "2100-01-01T00:00:00");
 		foreach (string offer in new string[] { "facebookButtonNeeded", "rateButtonNeeded" }) {
 			Rounds.Seed(data, "Stats", stats => {
 				stats["gamesPlayed"] = 17;
