@@ -100,8 +100,8 @@ public class DialogAchievements : Dialog, FCapturedTouchableInterface, FSingleTo
     public override void HandleAddedToStage () {
         if (_scroller != null) {
             EnableSingleTouch();
-            ListenForUpdate(Update);
         }
+        ListenForUpdate(Update);
 
         _buttonClose.SignalRelease += HandleButtonRelease;
 
@@ -118,9 +118,9 @@ public class DialogAchievements : Dialog, FCapturedTouchableInterface, FSingleTo
                 _lastScrollPositionAchievements = _scroller.GetPos();
 
                 DisableSingleTouch();
-
-                RemoveListenForUpdate();
             }
+
+            RemoveListenForUpdate();
 
             _buttonClose.SignalRelease -= HandleButtonRelease;
         }
@@ -131,10 +131,12 @@ public class DialogAchievements : Dialog, FCapturedTouchableInterface, FSingleTo
             HandleButtonRelease(_buttonClose);
         }
 
-        _scroller.Update();
+        if (_scroller != null) {
+            _scroller.Update();
 
-        x = 0;
-        y = -_scroller.GetPos();
+            x = 0;
+            y = -_scroller.GetPos();
+        }
 
         _buttonClose.y = -y + Futile.screen.halfHeight - _buttonClose.sprite.height * 0.5f - Defines.GUI_SPACING * 4;
         _buttonClose.y = Mathf.Min(_buttonClose.y, _maxButtonCloseY);

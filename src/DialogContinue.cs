@@ -112,6 +112,7 @@ public class DialogContinue : Dialog {
         _lastPressedButtonData = button.data;
 
         Hide(DialogAnimations.GrowShrinkAlpha);
+        RemoveListenForUpdate();
 
         _buttonWatch.SignalRelease -= HandleButtonRelease;
         _buttonClose.SignalRelease -= HandleButtonRelease;

@@ -48,7 +48,7 @@ public class DialogCredits : Dialog
 
         float headerTextMaxWidth = _dialog.width - _buttonClose.sprite.width * 2 - _buttonClose.sprite.width * 3 / 4;
         if (header.textRect.width > headerTextMaxWidth) {
-            header.scaleX = headerTextMaxWidth / header.textRect.width * 2;
+            header.scaleX = headerTextMaxWidth / header.textRect.width;
         }
 
         FLabel version = new FLabel("Font", "1.0.1");

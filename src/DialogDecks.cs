@@ -467,10 +467,8 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 	
 		public override void HandleAddedToStage()
 		{
-			if(_scroller != null) {
-				EnableSingleTouch();
-				ListenForUpdate( this.Update );
-			}
+			EnableSingleTouch();
+			ListenForUpdate( this.Update );
 			
 			_buttonClose.SignalRelease += HandleButtonRelease;
 			_buttonRandom.SignalRelease += HandleButtonRelease;
@@ -486,10 +484,10 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 				
 				if(_scroller != null) {
 					_lastScrollPosition = _scroller.GetPos();
-					
-					DisableSingleTouch();
-					RemoveListenForUpdate();
 				}
+				
+				DisableSingleTouch();
+				RemoveListenForUpdate();
 				
 				_buttonClose.SignalRelease -= HandleButtonRelease;
 				_buttonRandom.SignalRelease -= HandleButtonRelease;
@@ -529,9 +527,11 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 				HandleButtonRelease(_buttonClose);
 			}
 			
-			_scroller.Update();
-			x = 0;
-			y = -_scroller.GetPos();
+			if(_scroller != null) {
+				_scroller.Update();
+				x = 0;
+				y = -_scroller.GetPos();
+			}
 			_buttonClose.y = -y + Futile.screen.halfHeight - _buttonClose.sprite.height * 0.5f - Defines.GUI_SPACING * 4;
 			_buttonClose.y = Mathf.Min(_buttonClose.y, _maxButtonCloseY);
 			_header.y = _buttonClose.y;
@@ -542,18 +542,24 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 		}
 	
 		public bool HandleSingleTouchBegan(FTouch touch) {
-			_scroller.BeginDrag(touch.position.y);
+			if(_scroller != null) {
+				_scroller.BeginDrag(touch.position.y);
+			}
 			_scrollStartY = touch.position.y;
 			return true;
 		}
 		
 		public void HandleSingleTouchMoved(FTouch touch) {
-			_scroller.UpdateDrag(touch.position.y);
+			if(_scroller != null) {
+				_scroller.UpdateDrag(touch.position.y);
+			}
 		}
 		
 		public void HandleSingleTouchEnded(FTouch touch) {
 			Vector2 touchPos = touch.position;
-			_scroller.EndDrag(touch.position.y);
+			if(_scroller != null) {
+				_scroller.EndDrag(touch.position.y);
+			}
 			
 			if(Mathf.Abs(_scrollStartY - touch.position.y) < 10) {
 				foreach(DeckView view in _deckViews) {

@@ -162,6 +162,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 			_buttonCloseCorner.data = "Close";
 			_buttonCloseCorner.x = Futile.screen.halfWidth - _buttonCloseCorner.sprite.width * 0.75f;
 			_buttonCloseCorner.y = Futile.screen.halfHeight - _buttonCloseCorner.sprite.height * 0.75f;
+			AddChild(_buttonCloseCorner);
 		}
 		
 		_buttonUnlock.MoveToFront();
@@ -216,6 +217,12 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 			case DialogGiftStates.Waiting:
 			{
 				if (button == _buttonUnlock) {
+				} else if (button == _buttonCloseCorner) {
+					DisableSingleTouch();
+					_buttonCloseCorner.SignalRelease -= HandleButtonRelease;
+					Hide(DialogAnimations.SlideUp);
+
+					_lastPressedButtonData = button.data;
 				}
 			} break;
 			

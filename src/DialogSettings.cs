@@ -121,7 +121,7 @@ public class DialogSettings : Dialog
 		
 		float maxLabelWidth = _dialog.width - _buttonClose.sprite.width * 2 - _buttonClose.sprite.width * 0.75f;
 		if (headerText.textRect.width > maxLabelWidth) {
-			headerText.scaleX = maxLabelWidth/headerText.textRect.width * 2;
+			headerText.scaleX = maxLabelWidth/headerText.textRect.width;
 		}
 	}
 

@@ -94,7 +94,8 @@ public class FButtonScale : FButton {
 				_sliceSprite = null;
 			}
 
-			_sliceSprite = new FSliceSprite(_sprite.element, newWidth + (_innerPaddingWhenScaled * 2f), _sprite.height, 0, 20, 20, 20);
+			// The art's own height, not the hidden sprite's, which each stretch shrinks.
+			_sliceSprite = new FSliceSprite(_sprite.element, newWidth + (_innerPaddingWhenScaled * 2f), _sprite.textureRect.height, 0, 20, 20, 20);
 			AddChild(_sliceSprite);
 			_sliceSprite.MoveToBack();
 			_sprite.MoveToBack();
@@ -117,11 +118,12 @@ public class FButtonScale : FButton {
 		if (_isTouchDown)
 		{
 			downTime += Time.deltaTime;
-			// Eases toward 0.9 at a rate of 5 times the fixed time step.
-			sprite.scale = NMMath.Merge(this.scale, 0.9f, 5f * Time.fixedDeltaTime);
+			// Eases from the sprite's own scale toward 0.9 at a rate of 5 times the fixed time step;
+			// its height scale, since a stretch sets the hidden sprite's width.
+			sprite.scale = NMMath.Merge(sprite.scaleY, 0.9f, 5f * Time.fixedDeltaTime);
 			if (_sliceSprite != null)
 			{
-				_sliceSprite.scale = NMMath.Merge(this.scale, 0.9f, 5f * Time.fixedDeltaTime);
+				_sliceSprite.scale = NMMath.Merge(_sliceSprite.scale, 0.9f, 5f * Time.fixedDeltaTime);
 			}
 			if (label != null) { label.scale = sprite.scale; }
 			if (content != null) { content.scale = sprite.scale; }
@@ -136,10 +138,10 @@ public class FButtonScale : FButton {
 		{
 			// Releasing resets the held time.
 			downTime = 0f;
-			sprite.scale = NMMath.Merge(this.scale, 1f, 5f * Time.fixedDeltaTime);
+			sprite.scale = NMMath.Merge(sprite.scaleY, 1f, 5f * Time.fixedDeltaTime);
 			if (_sliceSprite != null)
 			{
-				_sliceSprite.scale = NMMath.Merge(this.scale, 1f, 5f * Time.fixedDeltaTime);
+				_sliceSprite.scale = NMMath.Merge(_sliceSprite.scale, 1f, 5f * Time.fixedDeltaTime);
 			}
 			if (label != null) { label.scale = sprite.scale; }
 			if (content != null) { content.scale = sprite.scale; }

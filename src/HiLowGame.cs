@@ -768,7 +768,7 @@ public class HiLowGame : FContainer {
                 }
             }
             else {
-                _offsetY += time * _currentSpeed * _continueSpeedFactor;
+                _offsetY += time * _currentSpeed * _continueSpeedFactor * _newDeckSpeedFactor;
             }
 
             float threatLevelDistance = -Futile.screen.halfHeight + _gameOverWarningY - ( _matchCard.y - _cardHeight * 0.5f );
@@ -806,7 +806,7 @@ public class HiLowGame : FContainer {
                         x = NMRandom.Range( -Futile.screen.halfWidth, _xColumn1 - _cardWidth * 0.5f );
                     }
                     else {
-                        x = NMRandom.Range( _xColumn1 + _cardWidth * 0.5f, Futile.screen.halfWidth );
+                        x = NMRandom.Range( _xColumn2 + _cardWidth * 0.5f, Futile.screen.halfWidth );
                     }
 
                     y = NMRandom.Range( -Futile.screen.halfHeight, Futile.screen.halfHeight );

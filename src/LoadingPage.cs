@@ -59,7 +59,7 @@ public class LoadingPage : Page {
 		}
 		
 		PlayerPrefs.SetInt(_key_last_version_played, 9);
-		if (PlayerPrefs.HasKey(_key_first_version_played)) {
+		if (!PlayerPrefs.HasKey(_key_first_version_played)) {
 			PlayerPrefs.SetInt(_key_first_version_played, 9);
 		}
 		PlayerPrefs.Save();

@@ -207,7 +207,7 @@ public class Medal : FSpacer
 				scale = NMMath.Lerp_ease(_scaleSource, _scaleDest, _progress, EaseMethods.easeMethodInCubic);
 				if (_progress >= 1)
 				{
-					_state = MedalStates.Done;
+					_state = MedalStates.Shake;
 					_progress = 0;
 					// Snaps to exact end values, since progress can overshoot 1.
 					scale = _scaleDest;

@@ -604,8 +604,8 @@ public class Menu : FContainer {
 
 	/// <summary>
 	/// Has an effect only when DetermineRankFromScore gives a rank of 0 or more. The medal goes 10
-	/// units inside the score panel's left edge, tilted -15 degrees. Its right edge is kept a
-	/// spacing inside the screen's right edge. Adding it as a static child keeps the column's
+	/// units inside the score panel's left edge, tilted -15 degrees. Its left edge is kept a
+	/// spacing inside the screen's left edge. Adding it as a static child keeps the column's
 	/// layout from moving it.
 	/// </summary>
 	public void AddMedal() {
@@ -616,8 +616,8 @@ public class Menu : FContainer {
 			_medal.x = -_scorePanel.width * 0.5f + 10.0f;
 			_medal.y = _scorePanel.y;
 			_medal.rotation = -15.0f;
-			if (_medal.x + (_medal.width * 0.5f) > Futile.screen.halfWidth) {
-				_medal.x = Futile.screen.halfWidth - (_medal.width * 0.5f) - Defines.GUI_SPACING;
+			if (_medal.x - (_medal.width * 0.5f) < -Futile.screen.halfWidth) {
+				_medal.x = -Futile.screen.halfWidth + (_medal.width * 0.5f) + Defines.GUI_SPACING;
 			}
 			_medal.AddBanner(Stats.instance.medalsCollected[rank], Stats.instance.DetermineRankState(rank));
 			_medal.Sparkle();

@@ -175,6 +175,7 @@ public class MessageBar : FContainer {
 			AddChild(_spacerMain);
 
 			_badge.SetElementByName(_message.badgeElement);
+			_badge.scale = _message.badgeScale;
 
 			// The text gets the screen width minus the badge, three spacings and five units. The
 			// labels are then left-aligned five units in and raised three units after their column

@@ -136,7 +136,7 @@ public class ScoresAndAchievementsManagerGooglePlay : ScoresAndAchievementsManag
 				score = Stats.instance.scoreFailedToReport;
 			}
 
-			_scorePostState = ScorePostStates.Done;
+			_scorePostState = ScorePostStates.Posting;
 			
 			Social.ReportScore(score, leaderboardId, (bool success) =>
 			{
@@ -189,6 +189,7 @@ public class ScoresAndAchievementsManagerGooglePlay : ScoresAndAchievementsManag
 		_globalRank = -1;
 		
 		_scoreLoadState = ScoreLoadStates.FriendsScores;
+		_lastScoreLoadTime = Time.time;
 		
 		LoadScoresForLocalPlayer();
 	}

@@ -79,7 +79,7 @@ public class SoundPlayer : MonoBehaviour
 			{
 				return false;
 			}
-			if(filename.IndexOf(name) > -1)
+			if(filename.EndsWith("." + name))
 			{
 				return true;
 			}

@@ -167,11 +167,11 @@ public class Stats {
 	}
 	
 	public void ResetSessionRecord() {
-		if(!skipNextSessionReset) {
+		if(!_instance.skipNextSessionReset) {
 			_instance.scoreSessionRecord = 0;
 			_instance.scoreSessionRecordPrevious = 0;
 		}
-		skipNextSessionReset = false;
+		_instance.skipNextSessionReset = false;
 	}
 	
 	public void CheckDailyRecord() {

@@ -20,7 +20,16 @@ public class DeckTests {
 
 			game.Tap(screen.Label("Unlock deck"));
 			game.Send("wait 1");
-			Assert.Equal(3, game.Dump().Shown("CardGift").Count());
+			Screen gift = game.Dump();
+			Assert.Equal(3, gift.Shown("CardGift").Count());
+			game.Tap(gift.Button("Close"));
+			game.Send("wait 1");
+			Assert.DoesNotContain(game.Dump().Shown("CardGift"), card => card.y < 400);
+			Assert.Equal(150, (int)game.Saved("Stats")["chipBalance"]);
+
+			game.Tap(screen.Label("Unlock deck"));
+			game.Send("wait 1");
+			Assert.Equal(3, game.Dump().Shown("CardGift").Count(card => card.y < 400));
 			game.Send("tap 0 0", "wait 4");
 			screen = game.Dump();
 

@@ -29,4 +29,26 @@ public class RoundTests {
 			Assert.Equal(score.ToString(), screen.Label("Score").parent.children[1].text);
 		}
 	}
+
+	[Fact]
+	public void ANewDeckSlowsTheRowsDownForAWhile() {
+		using (GameProcess game = new GameProcess()) {
+			game.Send("wait 2");
+			game.Tap(game.Dump().Label("Play"));
+			game.Send("wait 1.5");
+			int matches = 0;
+			while (!CardPlayer.Match(game, 1).Contains("Level 2")) {
+				Assert.True(++matches < 40);
+			}
+
+			float start = CardPlayer.MatchCard(game.Dump()).y;
+			game.Send("wait 0.5");
+			float slowed = start - CardPlayer.MatchCard(game.Dump()).y;
+			game.Send("wait 2.5");
+			float later = CardPlayer.MatchCard(game.Dump()).y;
+			game.Send("wait 0.5");
+			float normal = later - CardPlayer.MatchCard(game.Dump()).y;
+			Assert.True(slowed < normal * 0.75f, slowed + " against " + normal);
+		}
+	}
 }

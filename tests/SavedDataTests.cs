@@ -13,6 +13,11 @@ public class SavedDataTests {
 			data = game.dataPath;
 			game.Send("wait 2");
 			score = Rounds.Play(game, 3);
+			Screen.Node share = game.Dump().Sprite("Button_Share");
+			game.Tap(share);
+			game.Send("wait 1");
+			game.Tap(share);
+			game.Send("wait 6");
 			game.Tap(game.Dump().Label("Free gift"));
 			game.Send("wait 1", "tap 0 0", "wait 5", "tap 0 0", "wait 2");
 			chips = (int)game.Saved("Stats")["chipBalance"];
@@ -39,6 +44,7 @@ public class SavedDataTests {
 			game.Send("wait 1");
 			screen = game.Dump();
 			Assert.Equal("1", Rounds.MenuValue(screen, "Games played"));
+			Assert.Equal(score.ToString(), Rounds.MenuValue(screen, "Session best"));
 			Assert.True(game.Logged("sound Button, volume 0"));
 			Assert.False(game.Logged("sound Button, volume 1"));
 			game.Tap(screen.Button("Close"));

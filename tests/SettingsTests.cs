@@ -44,7 +44,9 @@ public class SettingsTests {
 			game.Tap(screen.Button("Close"));
 			game.Send("wait 1");
 			Screen.Node settings = game.Dump().Sprite("Button_Settings");
-			game.Send(string.Format(System.Globalization.CultureInfo.InvariantCulture, "down {0} {1}", settings.x, settings.y), "wait 15", "up", "wait 1");
+			game.Send(string.Format(System.Globalization.CultureInfo.InvariantCulture, "down {0} {1}", settings.x, settings.y), "wait 1");
+			Assert.Equal(0.9f, game.Dump().Sprite("Button_Settings").scale);
+			game.Send("wait 14", "up", "wait 1");
 			screen = game.Dump();
 			game.Tap(screen.Label("Heyzap"));
 			game.Send("wait 0.5");
