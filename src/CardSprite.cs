@@ -335,7 +335,7 @@ public class CardSprite : FContainer
 			case CardStates.Closed:
 				break;
 			case CardStates.Opening:
-				float temp = _progress;
+				float previousProgress = _progress;
 
 				_progress += time * 4;
 				if (_progress < 0.5f)
@@ -345,7 +345,7 @@ public class CardSprite : FContainer
 				}
 				else
 				{
-					if (temp <= 0.5f)
+					if (previousProgress <= 0.5f)
 					{
 						_cardBack.isVisible = false;
 						_cardContainer.isVisible = true;
@@ -353,8 +353,8 @@ public class CardSprite : FContainer
 					}
 
 					//back
-					float temp2 = (_progress - 0.5f) * 2f;
-					_cardContainer.scaleX = NMMath.Lerp_ease(0, 1, temp2, EaseMethods.easeMethodOutCirc);
+					float frontProgress = (_progress - 0.5f) * 2f;
+					_cardContainer.scaleX = NMMath.Lerp_ease(0, 1, frontProgress, EaseMethods.easeMethodOutCirc);
 				}
 
 				if (_progress >= 1)

@@ -56,9 +56,9 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 			_header = Effects.CreateHeader(TextManager.GetInstance().GetText("DECKS"), "Font_Big"); 
 			spacer.AddChild(_header);
 			
-			FSprite _topMargin = new FSprite("Empty");
-			_topMargin.height = 10.0f;
-			spacer.AddChild(_topMargin);
+			FSprite topMargin = new FSprite("Empty");
+			topMargin.height = 10.0f;
+			spacer.AddChild(topMargin);
 			
 			string unlockedText = TextManager.GetInstance().GetText("DECKS_UNLOCKED") + " " + DeckData.instance.CountUnlockedDecks() + "/" + DeckData.instance.GetDeckCount();
 			_unlockedText = new FLabel("Font", unlockedText);
@@ -83,9 +83,9 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 			
 			spacer.AddChild(randomSpacer);
 			
-			FSprite EmptyRow = new FSprite("Empty"); 
-			EmptyRow.height = 5;
-			spacer.AddChild(EmptyRow);
+			FSprite emptyRow = new FSprite("Empty"); 
+			emptyRow.height = 5;
+			spacer.AddChild(emptyRow);
 			
 			AddUnlockButton(spacer);
 			AddFacebookDeck(spacer);
@@ -113,10 +113,10 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 				AddDecksToSpacer(spacer, deckWidth, deck1, deck2, deck3);
 			}
 			
-			FSprite Buffer = new FSprite("Blank");
-			Buffer.height = 10.0f;
-			Buffer.alpha = 0;
-			spacer.AddChild(Buffer);
+			FSprite buffer = new FSprite("Blank");
+			buffer.height = 10.0f;
+			buffer.alpha = 0;
+			spacer.AddChild(buffer);
 			
 			spacer.UpdatePositions();
 			
@@ -178,22 +178,22 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 			_unlockBadge.y = 2;
 			p.AddChild(_unlockBadge);
 			
-			FLabel g = new FLabel("Font", TextManager.GetInstance().GetText("UNLOCK_DECK"));
-			g.y = 2;
-			p.AddChild(g);
+			FLabel unlockLabel = new FLabel("Font", TextManager.GetInstance().GetText("UNLOCK_DECK"));
+			unlockLabel.y = 2;
+			p.AddChild(unlockLabel);
 			
-			FSpacer s = new FSpacer(FSpacerType.Horizontal, false);
-			s.spacing = Defines.GUI_SPACING;
+			FSpacer priceSpacer = new FSpacer(FSpacerType.Horizontal, false);
+			priceSpacer.spacing = Defines.GUI_SPACING;
 			
 			FSprite chip = new FSprite("Chip_Small");
-			s.AddChild(chip);
+			priceSpacer.AddChild(chip);
 			
-			FLabel t = new FLabel("Font", "" + Defines.CHIPS_PER_DECK);
-			s.AddChild(t);
+			FLabel priceLabel = new FLabel("Font", "" + Defines.CHIPS_PER_DECK);
+			priceSpacer.AddChild(priceLabel);
 			
-			s.UpdatePositions();
-			s.y = 2;
-			p.AddChild(s);
+			priceSpacer.UpdatePositions();
+			priceSpacer.y = 2;
+			p.AddChild(priceSpacer);
 			
 			p.UpdatePositions();
 			
@@ -421,18 +421,18 @@ public class DialogDecks : Dialog,FCapturedTouchableInterface,FSingleTouchableIn
 			float maxRowWidth = Futile.screen.width - Defines.GUI_SPACING * 3;
 			
 			if(viewsWidth > maxRowWidth) {
-				float scaleFactor = maxRowWidth / 3;
+				float maxViewWidth = maxRowWidth / 3;
 				
 				if(view1 != null) {
-					view1.scale = scaleFactor / view1.width;
+					view1.scale = maxViewWidth / view1.width;
 				}
 				
 				if(view2 != null) {
-					view2.scale = scaleFactor / view2.width;
+					view2.scale = maxViewWidth / view2.width;
 				}
 				
 				if(view3 != null) {
-					view3.scale = scaleFactor / view3.width;
+					view3.scale = maxViewWidth / view3.width;
 				}
 			}
 			

@@ -24,13 +24,13 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 	private DialogGiftStates _giftState;
 	private float _giftProgress;
 	private int _giftPickedIdx = -1;
-	private float _ballBaseY;
+	private float _giftsContainerBaseY;
 	private float _totalWidth;
 	private float _giftSpacing;
 	private float _alignStartX;
-	private float _alighEndX;
+	private float _alignEndX;
 	private float _alignStartY;
-	private float _alighEndY;
+	private float _alignEndY;
 	private bool _deckWasAlreadyUnlocked;
 
 	public DialogGift (DialogGiftModes mode) : base("DialogGift")
@@ -95,8 +95,8 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 			_nrOfGifts = 3;
 		}
 
-		FAtlasElement testElement = Futile.atlasManager.GetElementWithName("Card");
-		float cardWidth = testElement.sourceRect.width;
+		FAtlasElement cardElement = Futile.atlasManager.GetElementWithName("Card");
+		float cardWidth = cardElement.sourceRect.width;
 		_giftSpacing = 15;
 		_totalWidth = _nrOfGifts * cardWidth + (_nrOfGifts - 1) * _giftSpacing;
 
@@ -405,7 +405,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 				_gifts[_giftPickedIdx].y += 75 * HiLowMain.time;
 				
 				if (_giftProgress >= 1) {
-					_ballBaseY = _giftsContainer.y;
+					_giftsContainerBaseY = _giftsContainer.y;
 					_giftState = DialogGiftStates.Ready;
 					_giftProgress = 0;
 					
@@ -430,7 +430,7 @@ public class DialogGift : Dialog, FCapturedTouchableInterface, FSingleTouchableI
 			case DialogGiftStates.Ready:
 			{
 				_giftProgress += HiLowMain.time * 2;
-				_giftsContainer.y = _ballBaseY + Mathf.Sin(_giftProgress) * 10;
+				_giftsContainer.y = _giftsContainerBaseY + Mathf.Sin(_giftProgress) * 10;
 				ScaleGift(_giftPickedIdx, NMMath.Merge(_gifts[_giftPickedIdx].scale, 1, HiLowMain.time * 1));
 				
 				if (_labelTimeUntilNextGift != null) {

@@ -36,9 +36,9 @@ public class DialogSettings : Dialog
 
 		FSpacer checkboxSpacer = new FSpacer(FSpacerType.Horizontal);
 		checkboxSpacer.spacing = Defines.GUI_SPACING * 2;
-		FLabel buttonSoundFxFx = new FLabel("Font", TextManager.GetInstance().GetText("SOUND_FXS"));
-		buttonSoundFxFx.color = Defines.TEXT_COLOR;
-		checkboxSpacer.AddChild(buttonSoundFxFx);
+		FLabel labelSoundFx = new FLabel("Font", TextManager.GetInstance().GetText("SOUND_FXS"));
+		labelSoundFx.color = Defines.TEXT_COLOR;
+		checkboxSpacer.AddChild(labelSoundFx);
 
 		_buttonSoundFx = new FButton("Checkbox_On");
 		_buttonSoundFx.sprite.color = Defines.TEXT_COLOR;
@@ -74,9 +74,9 @@ public class DialogSettings : Dialog
 		FSprite fbIcon = new FSprite("Facebook_Small");
 		fbIcon.y = 4;
 		spacer2.AddChild(fbIcon);
-		FLabel fbSwitchText = new FLabel("Font", "JALNEREN");
-		fbSwitchText.y = 2;
-		spacer2.AddChild(fbSwitchText);
+		FLabel fbLabel = new FLabel("Font", "JALNEREN");
+		fbLabel.y = 2;
+		spacer2.AddChild(fbLabel);
 
 		spacer2.UpdatePositions();
 		_buttonFacebookJalneRen.AddChild(spacer2);

@@ -85,9 +85,9 @@ public class DialogStats : Dialog {
 
 		FSpacer statsSpacer = new FSpacer(FSpacerType.Vertical);
 
-		float buttonScale = 10;
+		float buttonInnerPadding = 10;
 
-		_buttonInfo = new FButtonScale("Button_Info", buttonScale);
+		_buttonInfo = new FButtonScale("Button_Info", buttonInnerPadding);
 		_buttonInfo.SetColors(Defines.TEXT_COLOR, Defines.TEXT_HIGHSCORE_HIGHLIGHT_COLOR);
 
 		AddLineToSpacer(statsSpacer, TextManager.GetInstance().GetText("STATS_GAME_COMPLETION"), LocalAchievements.instance.CalcCompletion().ToString("N1") + "%", lineWidth, _buttonInfo);
@@ -118,7 +118,7 @@ public class DialogStats : Dialog {
 		CreateHeaderBackground(header, vSpacer);
 		
 		// close button
-		_buttonClose = new FButtonScale("Button_Close", buttonScale);
+		_buttonClose = new FButtonScale("Button_Close", buttonInnerPadding);
 		_buttonClose.SetColors(Defines.HEADER_TEXT_COLOR, Defines.TEXT_HIGHSCORE_HIGHLIGHT_COLOR);
 		_buttonClose.hitRect = _buttonClose.hitRect.CloneWithExpansion(3);
 		_buttonClose.data = "Close";

@@ -14,8 +14,8 @@ public class Effects {
     }
 
     public static FButtonScale CreateBigButton(string element, string text, string badgeElementName = null) {
-        var topPadding = 10f;
-        var button = new FButtonScale(element, topPadding);
+        var innerPaddingWhenScaled = 10f;
+        var button = new FButtonScale(element, innerPaddingWhenScaled);
         if (badgeElementName == null) {
             button.AddLabel("Font", text, Defines.BUTTON_TEXT_COLOR);
         } else {
@@ -131,9 +131,9 @@ public class Effects {
                 e.tangentialAcceleration = 0;
             }
 
-            var v1 = (e.maxParticles / e.particleLifespan);
-            var v2 = (e.maxParticles / e.duration);
-            e.emissionRate = Mathf.Max(v1, v2);
+            var rateByLifespan = (e.maxParticles / e.particleLifespan);
+            var rateByDuration = (e.maxParticles / e.duration);
+            e.emissionRate = Mathf.Max(rateByLifespan, rateByDuration);
             e.emitCounter = 0;
             e.elapsedTime = 0;
             e.particleCount = 0;
@@ -224,9 +224,9 @@ public class Effects {
                 e.tangentialAcceleration = 0;
             }
 
-            var v1 = (e.maxParticles / e.particleLifespan);
-            var v2 = (e.maxParticles / e.duration);
-            e.emissionRate = Mathf.Max(v1, v2);
+            var rateByLifespan = (e.maxParticles / e.particleLifespan);
+            var rateByDuration = (e.maxParticles / e.duration);
+            e.emissionRate = Mathf.Max(rateByLifespan, rateByDuration);
             e.emitCounter = 0;
             e.elapsedTime = 0;
             e.particleCount = 0;
@@ -318,9 +318,9 @@ public class Effects {
                 e.tangentialAcceleration = 0;
             }
 
-            var v1 = (e.maxParticles / e.particleLifespan);
-            var v2 = (e.maxParticles / e.duration);
-            e.emissionRate = Mathf.Max(v1, v2);
+            var rateByLifespan = (e.maxParticles / e.particleLifespan);
+            var rateByDuration = (e.maxParticles / e.duration);
+            e.emissionRate = Mathf.Max(rateByLifespan, rateByDuration);
             e.emitCounter = 0;
             e.elapsedTime = 0;
             e.particleCount = 0;
@@ -404,9 +404,9 @@ public class Effects {
                 e.tangentialAcceleration = 0;
             }
 
-            var v1 = (e.maxParticles / e.particleLifespan);
-            var v2 = (e.maxParticles / e.duration);
-            e.emissionRate = Mathf.Max(v1, v2);
+            var rateByLifespan = (e.maxParticles / e.particleLifespan);
+            var rateByDuration = (e.maxParticles / e.duration);
+            e.emissionRate = Mathf.Max(rateByLifespan, rateByDuration);
             e.emitCounter = 0;
             e.elapsedTime = 0;
             e.particleCount = 0;
@@ -498,9 +498,9 @@ public class Effects {
                 e.tangentialAcceleration = 0;
             }
 
-            var v1 = (e.maxParticles / e.particleLifespan);
-            var v2 = (e.maxParticles / e.duration);
-            e.emissionRate = Mathf.Max(v1, v2);
+            var rateByLifespan = (e.maxParticles / e.particleLifespan);
+            var rateByDuration = (e.maxParticles / e.duration);
+            e.emissionRate = Mathf.Max(rateByLifespan, rateByDuration);
             e.emitCounter = 0;
             e.elapsedTime = 0;
             e.particleCount = 0;

@@ -296,9 +296,9 @@ public class HiLowGame : FContainer {
         CreateNewRows();
 
         //create tutorial pointer
-        float showTutorial = 2f;
+        float tutorialDelay = 2f;
         if( Stats.instance.gamesPlayed < 3 || Stats.instance.scoreRecord < 15 ) {
-            showTutorial = 0f;
+            tutorialDelay = 0f;
         }
 
         float spacing = _cardSpacing;
@@ -310,7 +310,7 @@ public class HiLowGame : FContainer {
         float minY = -Futile.screen.halfHeight + _gameOverMarkerY;
         float maxY = minY + Mathf.Abs( ( _matchCard.y - _cardHeight * 0.5f ) - minY ) * 0.5f;
 
-        Background.instance.ShowTutorial( maxY, _xColumn1, _xColumn2, _cardWidth, showTutorial );
+        Background.instance.ShowTutorial( maxY, _xColumn1, _xColumn2, _cardWidth, tutorialDelay );
 
         _state = GameStates.Waiting;
     }
@@ -998,8 +998,8 @@ public class HiLowGame : FContainer {
                         }
 
                         _lastScoreTime = Time.timeSinceLevelLoad;
-                        float pitchAdd = NMMath.Lerp( 1f, 2f, Mathf.Clamp01(  _scoreCombo / 10f ) );
-                        SoundPlayer.instance.PlaySound( "Score", pitchAdd, 1f );
+                        float pitch = NMMath.Lerp( 1f, 2f, Mathf.Clamp01(  _scoreCombo / 10f ) );
+                        SoundPlayer.instance.PlaySound( "Score", pitch, 1f );
                     }
                     else {
                         _gameOverCard = nextCard;

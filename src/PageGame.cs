@@ -32,16 +32,16 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 	public PageGame() : base(PageTypes.GamePage)
     {
         _stateMachine = new StateMachine(GamePageStates.nrOfStates, GamePageEvents.nrOfEvents);
-        _stateMachine.AddEventHandler(GamePageEvents.Touch, GamePageStates.Idle, Action1);
-		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Starting, Action2);
-		_stateMachine.AddEventHandler(GamePageEvents.Game_Over, GamePageStates.Playing, Action3);
-        _stateMachine.AddEventHandler(GamePageEvents.Touch, GamePageStates.Tutorial, Action5);
-        _stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Ending, Action4);
-        _stateMachine.AddEventHandler(GamePageEvents.Share, GamePageStates.Idle, Action6);
-		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Sharing, Action7);
-		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Continue, Action8);
-        _stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Delay, Action9);
-        _stateMachine.AddEventHandler(GamePageEvents.AdWatched, GamePageStates.Continue, Action10);
+        _stateMachine.AddEventHandler(GamePageEvents.Touch, GamePageStates.Idle, StartGame);
+		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Starting, BeginPlaying);
+		_stateMachine.AddEventHandler(GamePageEvents.Game_Over, GamePageStates.Playing, DelayGameOver);
+        _stateMachine.AddEventHandler(GamePageEvents.Touch, GamePageStates.Tutorial, IgnoreTutorialTouch);
+        _stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Ending, ShowMenu);
+        _stateMachine.AddEventHandler(GamePageEvents.Share, GamePageStates.Idle, ShareScore);
+		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Sharing, FinishSharing);
+		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Continue, EndGameWithoutContinue);
+        _stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Delay, OfferContinue);
+        _stateMachine.AddEventHandler(GamePageEvents.AdWatched, GamePageStates.Continue, ContinueGame);
 		
         _game = new HiLowGame();
         AddChild(_game);
@@ -117,9 +117,9 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		MenuExtraButtons extraButton = MenuExtraButtons.None;
         FreeGiftManager.instance.Update();
 		if (Stats.instance.chipBalance > 0 && Stats.instance.chipBalance < Defines.CHIPS_PER_DECK && DeckData.instance.CountUnlockedDecks() < DeckData.instance.CountUnlockableDecks() && Stats.instance.gamesPlayed > 5) {
-			int ldva = (int)(Stats.instance.lastToGoDisplayedAt * 0.1f);
-			int ldvb = (int)(Stats.instance.chipBalance * 0.1f);
-			if (ldva != ldvb && ldva < ldvb) {
+			int lastToGoTens = (int)(Stats.instance.lastToGoDisplayedAt * 0.1f);
+			int chipBalanceTens = (int)(Stats.instance.chipBalance * 0.1f);
+			if (lastToGoTens != chipBalanceTens && lastToGoTens < chipBalanceTens) {
 				_menu.UpdateToGoText();
 				extraButton = MenuExtraButtons.ToGo;
 			}
@@ -335,7 +335,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
         }
 	}
 	
-	private void Action1() {
+	private void StartGame() {
 		AdsManager.instance.uniRatePromptAllowed = false;
 		
 		if (AdsManager.instance.bannersActive == false) {
@@ -365,7 +365,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		HiLowMain.stageTransition.AddChild(_cover);
 	}
 	
-	private void Action2() {
+	private void BeginPlaying() {
 		_cover.RemoveFromContainer();
 		
 		_stateMachine.state = GamePageStates.Playing;
@@ -373,12 +373,12 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		_progress = 0.0f;
 	}
 	
-	private void Action3() {
+	private void DelayGameOver() {
 		_stateMachine.state = GamePageStates.Delay;
 		_progress = 0.0f;
 	}
 	
-	private void Action4() {
+	private void ShowMenu() {
 		_cover.RemoveFromContainer();
 		
 		LocalAchievements.instance.Check(false);
@@ -416,26 +416,26 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		_progress = 0.0f;
 	}
 	
-	private void Action5() {
+	private void IgnoreTutorialTouch() {
 		// do nothing
 	}
 	
-	private void Action6() {
+	private void ShareScore() {
 		Stats.instance.skipNextSessionReset = true;
 		string shareText = string.Format(TextManager.GetInstance().GetText("SHARE_TEXT_SCORE"), Stats.instance.scoreLast.ToString("#,##0"));
 		SocialManager.instance.Share(shareText, "hilow_score.png", SocialManagerMode.Make_New_Screenshot);
 		_stateMachine.state = GamePageStates.Sharing;
 	}
 	
-	private void Action7() {
+	private void FinishSharing() {
 		_stateMachine.state = GamePageStates.Idle;
 	}
 	
-	private void Action8() {
+	private void EndGameWithoutContinue() {
 		EndGame();
 	}
 	
-	private void Action9() {
+	private void OfferContinue() {
         if (!_continueDone && AdsManager.instance.IncentivizedAdAvailable()) {
             PrepDialogOpen();
             _dialog = new DialogContinue();
@@ -450,7 +450,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
         }
 	}
     
-    private void Action10() {
+    private void ContinueGame() {
         _game.Continue();
         _stateMachine.state = GamePageStates.Playing;
     }

@@ -203,31 +203,31 @@ public class ScoresAndAchievementsManagerGooglePlay : ScoresAndAchievementsManag
 			{
 				if (data != null)
 				{
-					foreach (GooglePlayGames.PlayGamesScore playGameScores in data.Scores)
+					foreach (GooglePlayGames.PlayGamesScore playGamesScore in data.Scores)
 					{
 						// creata scores
 						
 						List<string> aliasesToLoad = new List<string>();
 						
 						// friends
-						if (!playGameScores.userID.Equals(data.PlayerScore.userID))
+						if (!playGamesScore.userID.Equals(data.PlayerScore.userID))
 						{
 							Score score = new Score();
 
-							score.rank = playGameScores.rank;
-							score.score = playGameScores.value;
-							score.formattedScore = playGameScores.formattedValue;
+							score.rank = playGamesScore.rank;
+							score.score = playGamesScore.value;
+							score.formattedScore = playGamesScore.formattedValue;
 
-							if (_playerAliasesByUserId.ContainsKey(playGameScores.userID))
+							if (_playerAliasesByUserId.ContainsKey(playGamesScore.userID))
 							{
-								score.alias = _playerAliasesByUserId[playGameScores.userID];
+								score.alias = _playerAliasesByUserId[playGamesScore.userID];
 							}
 							else
 							{
-								aliasesToLoad.Add(playGameScores.userID);
+								aliasesToLoad.Add(playGamesScore.userID);
 							}
 							
-							score.playerId = playGameScores.userID;
+							score.playerId = playGamesScore.userID;
 							score.scope = LeaderboardPlayerScopes.Friends;
 							
 							_friendScores.Add(score);

@@ -124,9 +124,9 @@ public class SocialManager_Android : SocialManager
 		_state = SocialManagerStates.Done;
 	}
 	
-	public void RequestDidFail(string str)
+	public void RequestDidFail(string error)
 	{
-		Debug.Log("$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$ " + str);
+		Debug.Log("$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$$ " + error);
 		MessageBar.instance.AddMessageToQueue(TextManager.GetInstance().GetText("TWEET_FAILED_HEADER"), TextManager.GetInstance().GetText("TWEET_FAILED_TEXT"), "Error", 1f, 3f);
 		
 		_state = SocialManagerStates.Done;
