@@ -37,9 +37,7 @@ public class DateTimeConverter : JsonConverter
 		int hour = int.Parse(value["hh"].ToString());
 		int minute = int.Parse(value["mm"].ToString());
 		int second = int.Parse(value["ss"].ToString());
-		DateTime v = new DateTime(year, month, day, hour, minute, second);
-
-		return v;
+		return new DateTime(year, month, day, hour, minute, second);
 	}
 
 }

@@ -120,7 +120,7 @@ public class DialogContinue : Dialog {
 
     public void DialogContinueUpdate() {
         _time -= HiLowMain.time;
-        if (_time <= -0) {
+        if (_time <= 0) {
             Hide(DialogAnimations.GrowShrinkAlpha);
             RemoveListenForUpdate();
             _lastPressedButtonData = _buttonClose.data;

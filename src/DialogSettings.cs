@@ -174,7 +174,7 @@ public class DialogSettings : Dialog
 			Dialog dialog = new DialogYesNo(TextManager.GetInstance().GetText("RESET_HEADER"), TextManager.GetInstance().GetText("RESET_ARE_YOU_SURE"), TextManager.GetInstance().GetText("YES"), TextManager.GetInstance().GetText("NO"));
 			dialog.Show(DialogAnimations.GrowShrinkAlpha);
 			dialog.DialogClosed += delegate(Dialog d) {
-				if (((DialogYesNo)dialog).lastPressedButtonData.Equals("Yes")) {
+				if (dialog.lastPressedButtonData.Equals("Yes")) {
 					Stats.instance.Reset();
 					Stats.instance.Save();
 					

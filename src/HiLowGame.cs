@@ -620,9 +620,7 @@ public class HiLowGame : FContainer {
 
     public void CreateScreenShot() {
         if( !_screenshotMade ) {
-            string fileName = screenshotName;
-
-            Application.CaptureScreenshot( fileName );
+            Application.CaptureScreenshot( screenshotName );
 
             _screenshotMade = true;
         }

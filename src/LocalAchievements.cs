@@ -38,7 +38,7 @@ public class LocalAchievements {
                     _achievementsById.Add(a.achievementId, a);
                 }
             } catch(Exception e) {
-                Debug.Log(string.Empty + e);
+                Debug.Log(e);
                 Reset();
             }
         } else {

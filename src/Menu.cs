@@ -434,8 +434,6 @@ public class Menu : FContainer {
 		AddChild(_buttonBar);
 		_buttonBar.MoveToBack();
 
-		float playButtonY = this.y + _middleSpacer.y + _buttonPlay.y;
-
 		Background.instance.SetRayPosition(new Vector2(0.0f, 0.0f));
 
 		// The final positions are now known, so each group is offset for the intro: the logo up
@@ -519,7 +517,7 @@ public class Menu : FContainer {
 	/// that constant.
 	/// </summary>
 	public void UpdateToGoText() {
-		_buttonToGo.UpdateText(string.Empty + Stats.instance.chipBalance + "/" + Defines.CHIPS_PER_DECK);
+		_buttonToGo.UpdateText(Stats.instance.chipBalance + "/" + Defines.CHIPS_PER_DECK);
 	}
 
 	/// <summary>

@@ -18,12 +18,12 @@ public class NMUtils {
 	public static void LogNode(FNode node, int depth = 1) {
 		if (node.GetType() == typeof(FSprite)) {
 			var s = node as FSprite;
-			Debug.Log(string.Empty + '-'.Repeat(depth) + s + ", ("+ s.x + ", " + s.y + "), " + s.element.name);
+			Debug.Log('-'.Repeat(depth) + s + ", ("+ s.x + ", " + s.y + "), " + s.element.name);
 		} else if (node.GetType() == typeof(FLabel)) {
 			var l = node as FLabel;
-			Debug.Log(string.Empty + '-'.Repeat(depth) + l + ", ("+ l.x + ", " + l.y + "), " + l.text);
+			Debug.Log('-'.Repeat(depth) + l + ", ("+ l.x + ", " + l.y + "), " + l.text);
 		} else {
-			Debug.Log(string.Empty + '-'.Repeat(depth) + node);
+			Debug.Log('-'.Repeat(depth) + node);
 		}
 	}
     

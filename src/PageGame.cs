@@ -551,7 +551,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 				}
 				break;
 			} case GamePageStates.Delay: {
-				_progress += (float)HiLowMain.time;
+				_progress += HiLowMain.time;
 				
 				if (_progress > 0.5f) {
 					_stateMachine.HandleEvent(GamePageEvents.Done);

@@ -113,7 +113,7 @@ public class ScoresAndAchievementsManagerGooglePlay : ScoresAndAchievementsManag
 			{
 				progress = Mathf.Clamp(progress, 0f, 100f);
 				
-				Social.ReportProgress(achievementId, (double)progress, (bool success) =>
+				Social.ReportProgress(achievementId, progress, (bool success) =>
 				{
 
 				});

@@ -47,9 +47,6 @@ public class SoundPlayer : MonoBehaviour
 		
 		_soundPlayerGameObject.AddComponent<AudioListener>();
 
-		bool mute = _soundSource.enabled;
-		mute = !mute;
-		
 		if (Application.isEditor)
 			absolutePath = "Assets/";
 
