@@ -41,7 +41,7 @@ public class DialogStats : Dialog {
 		
 		bool bannersAdded = false;
 
-		for(int i = 0; i < 4; i++){
+		for(int i = 0; i < Ranks.NrOfRanks; i++){
 			int rankState = Stats.instance.DetermineRankState(i);
 			Medal medal = new Medal(i, rankState);
 			int medalsCollected = Stats.instance.medalsCollected[i];
@@ -49,7 +49,7 @@ public class DialogStats : Dialog {
 				medal.AddBanner(medalsCollected, rankState);
 				bannersAdded = true;
 			}
-			if(medalsCollected >= Medal.rankStatesValues[1]) {
+			if(medalsCollected >= Medal.rankStatesValues[Rank_States.Cleared]) {
 				medal.Sparkle ();
 			}
 			hSpacer.AddChild(medal);

@@ -61,16 +61,16 @@ public class LocalAchievements {
     private void Init() {
     	{ //Start: HiLow
 	        AddAchievement(Achievements.HiLow_good_start, 5);
-	        AddAchievement(Achievements.HiLow_bronze_start, Medal.rankStatesValues[0]);
-	        AddAchievement(Achievements.HiLow_silver_start, Medal.rankStatesValues[0]);
-	        AddAchievement(Achievements.HiLow_gold_start, Medal.rankStatesValues[0]);
-	        AddAchievement(Achievements.HiLow_diamond_start, Medal.rankStatesValues[0]);
+	        AddAchievement(Achievements.HiLow_bronze_start, Medal.rankStatesValues[Rank_States.Once]);
+	        AddAchievement(Achievements.HiLow_silver_start, Medal.rankStatesValues[Rank_States.Once]);
+	        AddAchievement(Achievements.HiLow_gold_start, Medal.rankStatesValues[Rank_States.Once]);
+	        AddAchievement(Achievements.HiLow_diamond_start, Medal.rankStatesValues[Rank_States.Once]);
 	    }
 	    { //100: HiLow
-	    	AddAchievement(Achievements.HiLow_bronze_100, Medal.rankStatesValues[1]);
-	    	AddAchievement(Achievements.HiLow_silver_100, Medal.rankStatesValues[1]);
-	    	AddAchievement(Achievements.HiLow_gold_100, Medal.rankStatesValues[1]);
-	    	AddAchievement(Achievements.HiLow_diamond_100, Medal.rankStatesValues[1]);
+	    	AddAchievement(Achievements.HiLow_bronze_100, Medal.rankStatesValues[Rank_States.Cleared]);
+	    	AddAchievement(Achievements.HiLow_silver_100, Medal.rankStatesValues[Rank_States.Cleared]);
+	    	AddAchievement(Achievements.HiLow_gold_100, Medal.rankStatesValues[Rank_States.Cleared]);
+	    	AddAchievement(Achievements.HiLow_diamond_100, Medal.rankStatesValues[Rank_States.Cleared]);
 	    	AddAchievement(Achievements.HiLow_pro, 250);
 	    	AddAchievement(Achievements.HiLow_master, 300);
 	    	AddAchievement(Achievements.HiLow_grand, 1000);
@@ -119,16 +119,16 @@ public class LocalAchievements {
 	public void Check(bool forceReport = false) {
 		{ //Start: HiLow
 			UpdateAchievement(Achievements.HiLow_good_start, Stats.instance.gamesPlayed, forceReport);
-			UpdateAchievement(Achievements.HiLow_bronze_start, Stats.instance.medalsCollected[0], forceReport);
-			UpdateAchievement(Achievements.HiLow_silver_start, Stats.instance.medalsCollected[1], forceReport);
-			UpdateAchievement(Achievements.HiLow_gold_start, Stats.instance.medalsCollected[2], forceReport);
-			UpdateAchievement(Achievements.HiLow_diamond_start, Stats.instance.medalsCollected[3], forceReport);
+			UpdateAchievement(Achievements.HiLow_bronze_start, Stats.instance.medalsCollected[Ranks.Bronze], forceReport);
+			UpdateAchievement(Achievements.HiLow_silver_start, Stats.instance.medalsCollected[Ranks.Silver], forceReport);
+			UpdateAchievement(Achievements.HiLow_gold_start, Stats.instance.medalsCollected[Ranks.Gold], forceReport);
+			UpdateAchievement(Achievements.HiLow_diamond_start, Stats.instance.medalsCollected[Ranks.Diamond], forceReport);
 		}
 		{ //100: HiLow
-			UpdateAchievement(Achievements.HiLow_bronze_100, Stats.instance.medalsCollected[0], forceReport);
-			UpdateAchievement(Achievements.HiLow_silver_100, Stats.instance.medalsCollected[1], forceReport);
-			UpdateAchievement(Achievements.HiLow_gold_100, Stats.instance.medalsCollected[2], forceReport);
-			UpdateAchievement(Achievements.HiLow_diamond_100, Stats.instance.medalsCollected[3], forceReport);
+			UpdateAchievement(Achievements.HiLow_bronze_100, Stats.instance.medalsCollected[Ranks.Bronze], forceReport);
+			UpdateAchievement(Achievements.HiLow_silver_100, Stats.instance.medalsCollected[Ranks.Silver], forceReport);
+			UpdateAchievement(Achievements.HiLow_gold_100, Stats.instance.medalsCollected[Ranks.Gold], forceReport);
+			UpdateAchievement(Achievements.HiLow_diamond_100, Stats.instance.medalsCollected[Ranks.Diamond], forceReport);
 			UpdateAchievement(Achievements.HiLow_pro, Stats.instance.scoreRecord, forceReport);
 			UpdateAchievement(Achievements.HiLow_master, Stats.instance.scoreRecord, forceReport);
 			UpdateAchievement(Achievements.HiLow_grand, Stats.instance.chipsCollectedTotal, forceReport);

@@ -45,10 +45,10 @@ public class Medal : FSpacer
 		// Ranks 0 to 3 pick the art; any other value leaves the bare "Medal_" element name.
 		switch (rank)
 		{
-			case 0: element += "Bronze"; break;
-			case 1: element += "Silver"; break;
-			case 2: element += "Gold"; break;
-			case 3: element += "Diamond"; break;
+			case Ranks.Bronze: element += "Bronze"; break;
+			case Ranks.Silver: element += "Silver"; break;
+			case Ranks.Gold: element += "Gold"; break;
+			case Ranks.Diamond: element += "Diamond"; break;
 		}
 
 		// Added first so emitters on this layer draw behind the medal.
@@ -58,7 +58,7 @@ public class Medal : FSpacer
 		_medal = new FSprite(element);
 		AddChild(_medal);
 
-		if (rankState < 0)
+		if (rankState < Rank_States.Once)
 		{
 			// A negative rankState draws the medal as a flat black shape.
 			_medal.color = Color.black;
@@ -73,12 +73,12 @@ public class Medal : FSpacer
 		UpdatePositions();
 
 		//Add progress stuff
-		if (rankState < 1)
+		if (rankState < Rank_States.Cleared)
 		{
 			// Progress is the collected count over rankStatesValues[1]: 37 of 100 gives 0.37, a
 			// 37% wipe and the label "37%".
 			int medalsCollected = Stats.instance.medalsCollected[rank];
-			float progress = (float)medalsCollected / (float)Medal.rankStatesValues[1];
+			float progress = (float)medalsCollected / (float)Medal.rankStatesValues[Rank_States.Cleared];
 
 			//Add progress meter
 			_medal.color = Color.black;
@@ -114,13 +114,13 @@ public class Medal : FSpacer
 		string element = "Medal_Banner";
 		switch (rankState)
 		{
-			case -1:
-			case 0:
+			case Rank_States.None:
+			case Rank_States.Once:
 				break;
-			case 1:
+			case Rank_States.Cleared:
 				element = "Medal_Banner_Cleared";
 				break;
-			case 2:
+			case Rank_States.Complete:
 				element = "Medal_Banner_Complete";
 				break;
 		}

@@ -610,7 +610,7 @@ public class Menu : FContainer {
 		int rank = Stats.instance.DetermineRankFromScore(Stats.instance.scoreLast);
 
 		if (rank >= 0) {
-			_medal = new Medal(rank, 2);
+			_medal = new Medal(rank, Rank_States.Complete);
 			_medal.x = -_scorePanel.width * 0.5f + 10.0f;
 			_medal.y = _scorePanel.y;
 			_medal.rotation = -15.0f;

@@ -77,12 +77,12 @@ public class Stats {
 	
 	// medals
 	
-	public int[] medalsCollected = new int[4]; // persists array
+	public int[] medalsCollected = new int[Ranks.NrOfRanks]; // persists array
 	
 	public int medalStreak;
 	public int medalStreakRecord;
-	public int[] medalStreaks = new int[4];
-	public int[] medalStreaksRecords = new int[4];
+	public int[] medalStreaks = new int[Ranks.NrOfRanks];
+	public int[] medalStreaksRecords = new int[Ranks.NrOfRanks];
 	
 	public int previousRank = -1;
 	public int increasingRankStreak;
@@ -200,7 +200,7 @@ public class Stats {
 				return i;
 			}
 		}
-		return -1;
+		return Rank_States.None;
 	}
 	
 	public void UpdateAverage() {
@@ -273,7 +273,7 @@ public class Stats {
 			previousRank = -1;
 			increasingRankStreak = 0;
 			
-			for(int i = 0; i < 4; i++) {
+			for(int i = 0; i < Ranks.NrOfRanks; i++) {
 				medalStreaks[i] = 0;
 			}
 			
@@ -283,7 +283,7 @@ public class Stats {
 	
 	public int CountTotalMedals() {
 		int total = 0;
-		for(int i = 0; i < 4; i++) {
+		for(int i = 0; i < Ranks.NrOfRanks; i++) {
 			total += medalsCollected[i];
 		}
 		return total;
