@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// The rules the jobs rest on, run in this process against the game's own classes, with the data
+// The game's rules, run in this process against its own classes, with the data
 // files beside the tests and a data folder of their own.
 [CollectionDefinition("in process")]
 public class InProcess {

@@ -1,4 +1,4 @@
-// Stand-ins for plug-in types that first-commit files name and nothing calls: plain declarations
+// Stand-ins for plug-in types that the game's files name and nothing calls: plain declarations
 // with no members, from the Google Play Games plug-in (PlatformConfiguration, CommonStatusCodes,
 // PlayerStats), Google Play services (Status, PendingResult, GoogleApiClient, PlayerStats,
 // Stats_LoadPlayerStatsResultObject), Google Mobile Ads (AdRequest, AdSize and its event
