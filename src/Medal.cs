@@ -110,7 +110,7 @@ public class Medal : FSpacer
 
 	public void AddBanner(int collected, int rankState)
 	{
-		// Ranks -1 and 0 keep the plain banner; other values also keep it.
+		// Rank states None and Once keep the plain banner; other values also keep it.
 		string element = "Medal_Banner";
 		switch (rankState)
 		{
